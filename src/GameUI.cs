@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GameUI : MonoBehaviour
+{
+    public int Mode;
+    public bool missioncomplete;
+}

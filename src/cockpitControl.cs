@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class cockpitControl : MonoBehaviour
+{
+    public bool engineStarted;
+    public bool landingState;
+}
