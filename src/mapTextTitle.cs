@@ -25,7 +25,7 @@ public class mapTextTitle : MonoBehaviour
         {
             // The player marker copies only the heading (Y angle) and floats 500 units above the
             // player.
-            transform.rotation = Quaternion.Euler(90, linkedObject.transform.eulerAngles.y, 0);
+            transform.rotation = Quaternion.Euler(90, linkedObject.eulerAngles.y, 0);
             transform.position = linkedObject.position + Vector3.up * 500;
             Debug.Log("player rotation: " + linkedObject.rotation);
         }

@@ -20,9 +20,9 @@ public class menus : MonoBehaviour
             if (openLevel < (i + 1))
             {
                 levelButtons[i].GetComponent<Button>().enabled = false;
-                levelButtons[i].transform.Find("star1").transform.gameObject.SetActive(false);
-                levelButtons[i].transform.Find("star2").transform.gameObject.SetActive(false);
-                levelButtons[i].transform.Find("star3").transform.gameObject.SetActive(false);
+                levelButtons[i].transform.Find("star1").gameObject.SetActive(false);
+                levelButtons[i].transform.Find("star2").gameObject.SetActive(false);
+                levelButtons[i].transform.Find("star3").gameObject.SetActive(false);
             }
             else
             {

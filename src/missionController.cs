@@ -42,8 +42,8 @@ public class missionController : MonoBehaviour
     void Start()
     {
         player = GameObject.FindGameObjectWithTag("Player").GetComponent<FlightSystem>();
-        player.GetComponent<FlightSystem>().mainRot = transform.Find("spawnpoint").transform.rotation;
-        player.transform.position = transform.Find("spawnpoint").transform.position;
+        player.mainRot = transform.Find("spawnpoint").rotation;
+        player.transform.position = transform.Find("spawnpoint").position;
         // Starts at 1, so target 0 stays active. The others, and their children, stay hidden until
         // their turn.
         for (int i = 1; i < targets.Length; i++)
