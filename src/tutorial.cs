@@ -58,7 +58,7 @@ public class tutorial : MonoBehaviour
                     if (GetComponent<cockpitControl>().engineStarted)
                     {
                         alert.transform.Find("alert").GetComponent<Text>().text = "Drag throttle up to max to gain speed";
-                        alert.transform.localPosition = new Vector2(0, 0 + 305);
+                        alert.transform.localPosition = new Vector2(0, 305);
                         pointer.transform.position = GameObject.Find("throttle").transform.position;
                         pointer.transform.localRotation = Quaternion.Euler(0, 0, 90);
                         state++;
@@ -141,7 +141,7 @@ public class tutorial : MonoBehaviour
                 alert = GameObject.Instantiate(window, transform.position, Quaternion.identity) as GameObject;
                 alert.transform.SetParent(transform);
 
-                alert.transform.localPosition = new Vector2(0, 0 + 305);
+                alert.transform.localPosition = new Vector2(0, 305);
                 alert.transform.localScale = Vector2.one;
                 alert.transform.Find("alert").GetComponent<Text>().text = "You are too far from objective. Look at radar!";
                 //Image
@@ -153,7 +153,7 @@ public class tutorial : MonoBehaviour
         }
         else
         {
-            if ((!lost))
+            if (!lost)
                 if (state > 5)
                 {
                     Destroy(alert);
