@@ -12,21 +12,21 @@ public class mapText : MonoBehaviour
         GameObject[] targets = GameObject.FindGameObjectsWithTag("Enemy");
         foreach (GameObject target in targets)
         {
-            GameObject tmp = Instantiate(textPrefab, target.transform.position + Vector3.up * 300, Quaternion.Euler(90, 0, 0)) as GameObject;
-            tmp.GetComponent<Text>().text = "target";
+            GameObject label = Instantiate(textPrefab, target.transform.position + Vector3.up * 300, Quaternion.Euler(90, 0, 0)) as GameObject;
+            label.GetComponent<Text>().text = "target";
             // Only enemy labels turn on the icon child. Airport labels show just the airport's
             // name.
-            tmp.transform.GetChild(0).GetComponent<Image>().enabled = true;
-            tmp.transform.SetParent(transform);
-            tmp.GetComponent<mapTextTitle>().linkedObject = target.transform;
+            label.transform.GetChild(0).GetComponent<Image>().enabled = true;
+            label.transform.SetParent(transform);
+            label.GetComponent<mapTextTitle>().linkedObject = target.transform;
         }
         GameObject[] airports = GameObject.FindGameObjectsWithTag("AirPort");
         foreach (GameObject airport in airports)
         {
-            GameObject tmp = Instantiate(textPrefab, airport.transform.position + Vector3.up * 300, Quaternion.Euler(90, 0, 0)) as GameObject;
-            tmp.GetComponent<Text>().text = airport.name;
-            tmp.transform.SetParent(transform);
-            tmp.GetComponent<mapTextTitle>().linkedObject = airport.transform;
+            GameObject label = Instantiate(textPrefab, airport.transform.position + Vector3.up * 300, Quaternion.Euler(90, 0, 0)) as GameObject;
+            label.GetComponent<Text>().text = airport.name;
+            label.transform.SetParent(transform);
+            label.GetComponent<mapTextTitle>().linkedObject = airport.transform;
         }
         
     }
